@@ -1,0 +1,21 @@
+using System;
+
+namespace Avatar_Showdown
+{
+    /// <summary>
+    /// Carries the IAsyncResult of a finished asynchronous operation to event handlers.
+    /// </summary>
+    class OperationCompletedEventArgs : EventArgs
+    {
+        private IAsyncResult asyncResult;
+        public IAsyncResult AsyncResult
+        {
+            get { return asyncResult; }
+            set { asyncResult = value; }
+        }
+        public OperationCompletedEventArgs( IAsyncResult asyncResult )
+        {
+            this.asyncResult = asyncResult;
+        }
+    }
+}
