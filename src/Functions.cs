@@ -30,7 +30,7 @@ namespace Avatar_Showdown
         "When Bruce Banner gets mad\nhe turns into the hulk.\n When the Hulk gets mad\nhe turns into me."
     };
 
-        public static void GoToMainMenu(GameScreen popupToAdd, PlayerIndex? ControllingPlayer)
+        public static void GoToMainMenu(GameScreen popupToAdd, PlayerIndex? ControllingPlayer = null)
         {
             Assets.ScreenManager.DrawDojo = true;
 

@@ -22,6 +22,8 @@ namespace Avatar_Showdown
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
             graphics.PreferMultiSampling = true;
+            // MonoGame asks for 32 samples; 4 is what common GL drivers (software GL too) offer.
+            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
             Sts.ScreenBounds = new Rectangle(0, 0, 1280, 720);
         }
 

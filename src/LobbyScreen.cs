@@ -11,8 +11,8 @@ using Microsoft.Xna.Framework.Storage;
 namespace Avatar_Showdown
 {
     /// <summary>
-    /// Lobby for a two-player session: gamers mark ready, and the host starts the match once
-    /// everyone is ready and more than one gamer is present.
+    /// Lobby for a session: gamers mark ready, and the host starts the match once everyone is
+    /// ready and more than one gamer is present, or the single player of a solo session is.
     /// </summary>
     class LobbyScreen : GameScreen
     {
@@ -104,7 +104,7 @@ namespace Avatar_Showdown
                     // load the game
                     LoadingScreen.Load(ScreenManager, false, null, new OnlineShowdownScreen(networkSession));
                 }
-                else if (networkSession.IsHost && networkSession.IsEveryoneReady && networkSession.AllGamers.Count > 1)
+                else if (networkSession.IsHost && networkSession.IsEveryoneReady && (networkSession.AllGamers.Count > 1 || networkSession.SessionProperties[0] == (int)PlayMode.Solo))
                 {
                     // the host is automattically starting the game
                     networkSession.StartGame();
@@ -284,8 +284,7 @@ namespace Avatar_Showdown
             Vector2 textPosition;
 
             
-            // The "press A when ready" line is shown only when an opponent is present, because
-            // StartGame needs more than one gamer.
+            // The "press A when ready" line is shown only when an opponent is present.
             if (networkSession.AllGamers.Count > 1)
             {
 

@@ -108,7 +108,7 @@ namespace Avatar_Showdown
             backgroundRectangle.Height += 80;
 
             
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
 
             Vector2 buttonPosition = textPosition;

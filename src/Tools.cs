@@ -348,5 +348,14 @@ namespace Avatar_Showdown
             spriteBatch.DrawString(Assets.font_Karate_36, text, position, foreColor, 0.0f, drawFrom, scale, SpriteEffects.None, 0.0f);
         }
 
+        /// <summary>
+        /// Draws text at scale 1 with the outline the stroke type gives; full is 16 copies around
+        /// the text.
+        /// </summary>
+        public static void drawOutlineText(SpriteBatch spriteBatch, string text, Vector2 position, float offset, StrokeType strokeType, Color foreColor, Color backColor)
+        {
+            drawOutlineText(spriteBatch, text, position, offset, 16, foreColor, backColor, 1f);
+        }
+
     }
 }

@@ -42,7 +42,7 @@ namespace Avatar_Showdown
         float down = 40;
         float rotation = MathHelper.Pi/6;
 
-        public VictoryScreen(NetworkSession networkSession, Avatar winnerAvatar, Avatar loserAvatar, string name, int cplevel)
+        public VictoryScreen(NetworkSession networkSession, Avatar winnerAvatar, Avatar loserAvatar, string name, int cplevel = 0)
             : base("")
         {
             Assets.ScreenManager.DrawDojo = false;
