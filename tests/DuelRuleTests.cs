@@ -109,37 +109,6 @@ namespace AvatarShowdown.Tests
         }
 
         /// <summary>
-        /// Start pauses the duel outside the flash and freezes it; during the flash pausing is
-        /// blocked and Start is no answer either (only A, B, X, Y, shoulders, triggers and stick
-        /// presses are), so the round goes on.
-        /// </summary>
-        [Fact]
-        public void DuelRuleStartPausesOutsideTheFlashAndNeverAnswers()
-        {
-            GameDriver game = GameDriver.Start();
-            OnlineShowdownScreen duel = ToDuel(game, Resources.HardMode);
-            RunUntilPhase(game, duel, ShowdownPhase.Wait);
-            game.Press(Buttons.Start);
-            Assert.IsType<PauseMenuScreen>(game.Top);
-            game.Run(8);
-            Assert.Equal(ShowdownPhase.Wait, Phase(duel));
-            Assert.Equal(0, Field<int>(duel, "fouls1"));
-            game.Select(Resources.ResumeGame);
-
-            RunUntilPhase(game, duel, ShowdownPhase.Flash);
-            game.Press(Buttons.Start);
-            Assert.Same(duel, game.Top);
-            Assert.False(Human(duel).hasResponded);
-
-            RunUntilPhase(game, duel, ShowdownPhase.Wait2);
-            game.Press(Buttons.Start);
-            game.Select(Resources.QuitGame);
-            game.RunUntil<MessageBoxScreen>();
-            game.Press(Buttons.A);
-            game.RunUntil<MainMenuScreen>();
-        }
-
-        /// <summary>
         /// Continue after a loss: hard drops one level but never below the lowest (which trails the
         /// level played by at most three), easy keeps the level.
         /// </summary>

@@ -52,6 +52,7 @@ namespace AvatarShowdown.Tests
                 game.RunOneFrame();
                 return game;
             }
+            game.HasExited = false;
             foreach (GameScreen screen in game.Screens.GetScreens())
                 game.Screens.RemoveScreen(screen);
             game.Screens.DrawDojo = false;

@@ -88,7 +88,7 @@ namespace AvatarShowdown.Tests
             game.Run(5);
             NetworkSession session = LadderJobTests.Field<NetworkSession>(waiting, "networkSession");
             Assert.Same(waiting, game.Top);
-            Assert.Equal(1, session.AllGamers.Count);
+            Assert.Single(session.AllGamers);
             Assert.Equal(ShowdownPhase.DoNothing, LadderJobTests.Field<ShowdownPhase>(waiting, "showdownPhase"));
         }
 

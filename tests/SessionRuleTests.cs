@@ -58,7 +58,7 @@ namespace AvatarShowdown.Tests
             NetworkSession session = ToLobby(game, false);
             game.Press(Buttons.A, PlayerIndex.One);
             game.Run(1);
-            Assert.Equal(1, session.AllGamers.Count);
+            Assert.Single(session.AllGamers);
 
             game.Press(Buttons.A, PlayerIndex.Two);
             game.Run(1);
