@@ -7,7 +7,7 @@ using System.Collections.ObjectModel;
 namespace Microsoft.Xna.Framework.GamerServices
 {
     /// <summary>
-    /// A preset animation: 71 bone transforms (all identity here), a face, and a position in time
+    /// A preset animation: 71 bone transforms (all identity here) and a position in time
     /// that Update advances.
     /// </summary>
     public class AvatarAnimation
@@ -31,7 +31,6 @@ namespace Microsoft.Xna.Framework.GamerServices
             for (int i = 0; i < BoneCount; i++)
                 bones[i] = Matrix.Identity;
             BoneTransforms = new ReadOnlyCollection<Matrix>(bones);
-            Expression = new AvatarExpression();
         }
 
         #endregion
@@ -39,13 +38,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         #region Properties
 
         public ReadOnlyCollection<Matrix> BoneTransforms { get; private set; }
-
-        public AvatarExpression Expression { get; private set; }
-
-        public TimeSpan Length
-        {
-            get { return PresetLength; }
-        }
 
         public TimeSpan CurrentPosition { get; set; }
 

@@ -22,8 +22,8 @@ namespace Microsoft.Xna.Framework.Net
 
         #region Constructors
 
-        internal LocalNetworkGamer(NetworkSession session, SignedInGamer signedInGamer, byte id)
-            : base(session, signedInGamer.Gamertag, id)
+        internal LocalNetworkGamer(NetworkSession session, SignedInGamer signedInGamer)
+            : base(session, signedInGamer.Gamertag)
         {
             SignedInGamer = signedInGamer;
         }

@@ -23,21 +23,15 @@ namespace Microsoft.Xna.Framework.Net
 
         #region Constructors
 
-        internal NetworkGamer(NetworkSession session, string gamertag, byte id)
+        internal NetworkGamer(NetworkSession session, string gamertag)
         {
             this.session = session;
             Gamertag = gamertag;
-            Id = id;
         }
 
         #endregion
 
         #region Properties
-
-        /// <summary>
-        /// The gamer's number in the session, given in the order gamers joined.
-        /// </summary>
-        public byte Id { get; private set; }
 
         public bool IsReady
         {
@@ -61,11 +55,6 @@ namespace Microsoft.Xna.Framework.Net
         {
             get { return false; }
         }
-
-        /// <summary>
-        /// True once the session the gamer was in has been disposed.
-        /// </summary>
-        public bool HasLeftSession { get; internal set; }
 
         #endregion
     }

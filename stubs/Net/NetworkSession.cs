@@ -9,7 +9,7 @@ namespace Microsoft.Xna.Framework.Net
 {
     /// <summary>
     /// A session of gamers: Lobby, then Playing from StartGame, back to Lobby from EndGame, and
-    /// Ended once disposed. Its events are raised from Update, in the order things happened, and
+    /// Ended once disposed. GamerJoined is raised from Update, in the order gamers joined, and
     /// SessionEnded from Dispose.
     /// </summary>
     public class NetworkSession : IDisposable
@@ -22,24 +22,19 @@ namespace Microsoft.Xna.Framework.Net
         /// <summary>
         /// Stays empty: no gamer on another machine can join.
         /// </summary>
-        private List<NetworkGamer> remoteGamers = new List<NetworkGamer>();
 
         /// <summary>
-        /// Events waiting for the next Update: GamerJoinedEventArgs, GameStartedEventArgs and
-        /// GameEndedEventArgs, oldest first.
+        /// Gamers joined since the last Update, oldest first.
         /// </summary>
-        private Queue<EventArgs> pendingEvents = new Queue<EventArgs>();
+        private Queue<GamerJoinedEventArgs> pendingEvents = new Queue<GamerJoinedEventArgs>();
 
         private int maxLocalGamers;
-        private byte nextGamerId;
 
         #endregion
 
         #region Events
 
         public event EventHandler<GamerJoinedEventArgs> GamerJoined;
-        public event EventHandler<GameStartedEventArgs> GameStarted;
-        public event EventHandler<GameEndedEventArgs> GameEnded;
         public event EventHandler<NetworkSessionEndedEventArgs> SessionEnded;
 
 #pragma warning disable 0067
@@ -62,7 +57,6 @@ namespace Microsoft.Xna.Framework.Net
             SessionProperties = sessionProperties ?? new NetworkSessionProperties();
             AllGamers = new GamerCollection<NetworkGamer>(allGamers);
             LocalGamers = new GamerCollection<LocalNetworkGamer>(localGamers);
-            RemoteGamers = new GamerCollection<NetworkGamer>(remoteGamers);
             SessionState = NetworkSessionState.Lobby;
         }
 
@@ -98,8 +92,6 @@ namespace Microsoft.Xna.Framework.Net
 
         public GamerCollection<LocalNetworkGamer> LocalGamers { get; private set; }
 
-        public GamerCollection<NetworkGamer> RemoteGamers { get; private set; }
-
         public bool AllowHostMigration { get; set; }
 
         public bool AllowJoinInProgress { get; set; }
@@ -122,12 +114,6 @@ namespace Microsoft.Xna.Framework.Net
         #endregion
 
         #region Creating and finding
-
-        public static NetworkSession Create(NetworkSessionType sessionType, int maxLocalGamers,
-                                            int maxGamers)
-        {
-            return Create(sessionType, maxLocalGamers, maxGamers, 0, null);
-        }
 
         /// <summary>
         /// Creates a session hosted here. The first signed-in profile joins it as the host; other
@@ -238,7 +224,7 @@ namespace Microsoft.Xna.Framework.Net
             if (localGamers.Count >= maxLocalGamers || allGamers.Count >= MaxGamers)
                 throw new InvalidOperationException("The session has no room for another local gamer.");
 
-            LocalNetworkGamer gamer = new LocalNetworkGamer(this, signedInGamer, nextGamerId++);
+            LocalNetworkGamer gamer = new LocalNetworkGamer(this, signedInGamer);
             if (Host == null)
                 Host = gamer;
             allGamers.Add(gamer);
@@ -251,17 +237,15 @@ namespace Microsoft.Xna.Framework.Net
         #region Game state
 
         /// <summary>
-        /// Moves the session from the lobby to playing; GameStarted follows on the next Update.
+        /// Moves the session from the lobby to playing.
         /// </summary>
         public void StartGame()
         {
             SessionState = NetworkSessionState.Playing;
-            pendingEvents.Enqueue(new GameStartedEventArgs());
         }
 
         /// <summary>
-        /// Moves the session back to the lobby and clears every ready flag; GameEnded follows on
-        /// the next Update.
+        /// Moves the session back to the lobby and clears every ready flag.
         /// </summary>
         public void EndGame()
         {
@@ -270,11 +254,10 @@ namespace Microsoft.Xna.Framework.Net
             {
                 gamer.isReady = false;
             }
-            pendingEvents.Enqueue(new GameEndedEventArgs());
         }
 
         /// <summary>
-        /// Raises the events of what happened since the last Update, oldest first.
+        /// Raises GamerJoined for the gamers who joined since the last Update, oldest first.
         /// </summary>
         public void Update()
         {
@@ -282,28 +265,15 @@ namespace Microsoft.Xna.Framework.Net
             // nothing more to do.
             while (!IsDisposed && pendingEvents.Count > 0)
             {
-                EventArgs pending = pendingEvents.Dequeue();
+                GamerJoinedEventArgs pending = pendingEvents.Dequeue();
 
-                if (pending is GamerJoinedEventArgs)
-                {
-                    if (GamerJoined != null)
-                        GamerJoined(this, (GamerJoinedEventArgs)pending);
-                }
-                else if (pending is GameStartedEventArgs)
-                {
-                    if (GameStarted != null)
-                        GameStarted(this, (GameStartedEventArgs)pending);
-                }
-                else if (pending is GameEndedEventArgs)
-                {
-                    if (GameEnded != null)
-                        GameEnded(this, (GameEndedEventArgs)pending);
-                }
+                if (GamerJoined != null)
+                    GamerJoined(this, pending);
             }
         }
 
         /// <summary>
-        /// Ends the session: every gamer leaves, the state becomes Ended, and SessionEnded is
+        /// Ends the session: the state becomes Ended, and SessionEnded is
         /// raised with HostEndedSession, this machine being the host.
         /// </summary>
         public void Dispose()
@@ -314,10 +284,6 @@ namespace Microsoft.Xna.Framework.Net
             IsDisposed = true;
             SessionState = NetworkSessionState.Ended;
             pendingEvents.Clear();
-            foreach (NetworkGamer gamer in allGamers)
-            {
-                gamer.HasLeftSession = true;
-            }
 
             if (SessionEnded != null)
                 SessionEnded(this, new NetworkSessionEndedEventArgs(NetworkSessionEndReason.HostEndedSession));
