@@ -21,11 +21,6 @@ namespace Avatar_Showdown
         /// </summary>
         bool haveShownGuide;
 
-        /// <summary>
-        /// Set once ProfileSignedIn has been raised, so it is never raised twice.
-        /// </summary>
-        bool haveRaisedSignedIn;
-
         #endregion
 
         #region Events
@@ -60,13 +55,12 @@ namespace Avatar_Showdown
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            if (IsExiting || haveRaisedSignedIn)
+            // Once raised, the screen exits, so ProfileSignedIn is never raised twice.
+            if (IsExiting)
                 return;
 
             if (Functions.GetSignedInGamer(ControllingPlayer.Value) != null)
             {
-                haveRaisedSignedIn = true;
-
                 if (ProfileSignedIn != null)
                     ProfileSignedIn(this, EventArgs.Empty);
 

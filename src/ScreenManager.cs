@@ -220,14 +220,8 @@ namespace Avatar_Showdown
         public void DrawSideText(SpriteBatch batch, string text, Vector2 position, float scale)
         {
             // 16 black copies on a 3 px circle, then the white text on top.
-            for (int i = 0; i < 16; i++)
-            {
-                Vector2 outline = position + Tools.RadiansToVector(MathHelper.TwoPi / 16 * (i + 1)) * 3;
-                batch.DrawString(Assets.font_Verdana, text, outline, Color.Black, 0, Vector2.Zero,
-                                 scale, SpriteEffects.None, 0);
-            }
-            batch.DrawString(Assets.font_Verdana, text, position, Color.White, 0, Vector2.Zero,
-                             scale, SpriteEffects.None, 0);
+            DifficultyScreen.drawOutlineText(Assets.font_Verdana, batch, text, position, 3, 16,
+                                             Color.White, Color.Black, scale);
         }
 
         #endregion

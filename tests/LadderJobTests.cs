@@ -17,11 +17,11 @@ namespace AvatarShowdown.Tests
         #region Helpers
 
         /// <summary>
-        /// A non-public field of a screen, as the screen itself sees it.
+        /// A non-public field of a screen, declared by its own class or the base class named.
         /// </summary>
-        internal static T Field<T>(object screen, string name)
+        internal static T Field<T>(object screen, string name, Type declaredBy = null)
         {
-            return (T)screen.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            return (T)(declaredBy ?? screen.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
         }
 
         internal static ShowdownPhase Phase(OnlineShowdownScreen duel)
@@ -53,12 +53,13 @@ namespace AvatarShowdown.Tests
         }
 
         /// <summary>
-        /// Plays the duel until it reaches the given phase.
+        /// Plays the duel in steps of the given seconds, for at most 30 seconds, until it reaches
+        /// the given phase.
         /// </summary>
-        internal static void RunUntilPhase(GameDriver game, OnlineShowdownScreen duel, ShowdownPhase phase)
+        internal static void RunUntilPhase(GameDriver game, OnlineShowdownScreen duel, ShowdownPhase phase, double step = 0.05)
         {
-            for (int i = 0; i < 600 && Phase(duel) != phase; i++)
-                game.Step(0.05);
+            for (double t = 0; t < 30 && Phase(duel) != phase; t += step)
+                game.Step(step);
             Assert.Equal(phase, Phase(duel));
         }
 

@@ -38,14 +38,6 @@ namespace AvatarShowdown.Tests
         }
 
         /// <summary>
-        /// A non-public field of a screen, declared by its own class or the base class named.
-        /// </summary>
-        internal static T Field<T>(object screen, string name, Type declaredBy = null)
-        {
-            return (T)(declaredBy ?? screen.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
-        }
-
-        /// <summary>
         /// Plays on while a screen of type T is on the stack. The video stand-in plays by the wall
         /// clock, so the limit is real seconds.
         /// </summary>
@@ -106,7 +98,7 @@ namespace AvatarShowdown.Tests
             for (int page = 1; page <= 6; page++)
             {
                 game.Press(Buttons.A);
-                Assert.Equal(page % 6, Field<int>(credits, "page"));
+                Assert.Equal(page % 6, LadderJobTests.Field<int>(credits, "page"));
             }
 
             game.Press(Buttons.B);
@@ -129,7 +121,7 @@ namespace AvatarShowdown.Tests
             while (clock.Elapsed < Assets.video_unstoppable.Duration + TimeSpan.FromSeconds(0.5))
                 game.Step(0.1);
             Assert.Same(video, game.Top);
-            Assert.True(Field<bool>(video, "showText", typeof(VideoPopUp)));
+            Assert.True(LadderJobTests.Field<bool>(video, "showText", typeof(VideoPopUp)));
 
             game.Press(Buttons.A);
             game.RunUntil<MainMenuScreen>();

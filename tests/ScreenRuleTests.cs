@@ -43,7 +43,7 @@ namespace AvatarShowdown.Tests
                 Hold(game, key);
 
             int count = menu.MenuEntries.Count;
-            Assert.Equal((expected + count) % count, MenuJobTests.Field<int>(menu, "selectedEntry", typeof(MenuScreen)));
+            Assert.Equal((expected + count) % count, LadderJobTests.Field<int>(menu, "selectedEntry", typeof(MenuScreen)));
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace AvatarShowdown.Tests
 
             Hold(game, Keys.Down);
             Hold(game, Keys.X);
-            Assert.Equal(0, MenuJobTests.Field<int>(menu, "selectedEntry", typeof(MenuScreen)));
+            Assert.Equal(0, LadderJobTests.Field<int>(menu, "selectedEntry", typeof(MenuScreen)));
             Assert.False(game.Has<UnstoppableVideoScreen>());
             Assert.Equal(ScreenState.Active, menu.ScreenState);
             Assert.False(menu.IsActive);

@@ -25,16 +25,6 @@ namespace AvatarShowdown.Tests
             return LadderJobTests.Field<NetworkSession>(lobby, "networkSession");
         }
 
-        /// <summary>
-        /// Plays the duel in tenths of a second until it reaches the given phase.
-        /// </summary>
-        internal static void RunUntilPhase(GameDriver game, OnlineShowdownScreen duel, ShowdownPhase phase)
-        {
-            for (int i = 0; i < 300 && LadderJobTests.Field<ShowdownPhase>(duel, "showdownPhase") != phase; i++)
-                game.Step(0.1);
-            Assert.Equal(phase, LadderJobTests.Field<ShowdownPhase>(duel, "showdownPhase"));
-        }
-
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -49,9 +39,9 @@ namespace AvatarShowdown.Tests
             Assert.Equal(2, Sts.WinsToWin);
             for (int round = 0; round < 2; round++)
             {
-                RunUntilPhase(game, duel, ShowdownPhase.Flash);
+                LadderJobTests.RunUntilPhase(game, duel, ShowdownPhase.Flash, 0.1);
                 game.Press(Buttons.A, PlayerIndex.Two);
-                RunUntilPhase(game, duel, ShowdownPhase.Wait2);
+                LadderJobTests.RunUntilPhase(game, duel, ShowdownPhase.Wait2, 0.1);
             }
             VictoryScreen victory = game.RunUntil<VictoryScreen>();
             Assert.Equal("Player Two", LadderJobTests.Field<string>(victory, "winner"));
@@ -89,7 +79,7 @@ namespace AvatarShowdown.Tests
             NetworkSession session = LadderJobTests.Field<NetworkSession>(waiting, "networkSession");
             Assert.Same(waiting, game.Top);
             Assert.Single(session.AllGamers);
-            Assert.Equal(ShowdownPhase.DoNothing, LadderJobTests.Field<ShowdownPhase>(waiting, "showdownPhase"));
+            Assert.Equal(ShowdownPhase.DoNothing, LadderJobTests.Phase(waiting));
         }
 
         [Fact]
@@ -97,12 +87,12 @@ namespace AvatarShowdown.Tests
         {
             GameDriver game = GameDriver.Start();
             OnlineShowdownScreen duel = LadderJobTests.ToDuel(game, Resources.EasyMode);
-            RunUntilPhase(game, duel, ShowdownPhase.Wait);
+            LadderJobTests.RunUntilPhase(game, duel, ShowdownPhase.Wait, 0.1);
             game.Press(Buttons.Start);
             game.RunUntil<PauseMenuScreen>();
             // Paused longer than the flash can take to come: the duel stands still.
             game.Run(Sts.FlashMax + 1);
-            Assert.Equal(ShowdownPhase.Wait, LadderJobTests.Field<ShowdownPhase>(duel, "showdownPhase"));
+            Assert.Equal(ShowdownPhase.Wait, LadderJobTests.Phase(duel));
 
             game.Select(Resources.ResumeGame);
             Assert.Same(duel, game.RunUntil<OnlineShowdownScreen>());

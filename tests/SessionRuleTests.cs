@@ -118,7 +118,7 @@ namespace AvatarShowdown.Tests
         {
             GameDriver game = GameDriver.Start();
             OnlineShowdownScreen duel = LadderJobTests.ToDuel(game, Resources.EasyMode);
-            SessionJobTests.RunUntilPhase(game, duel, ShowdownPhase.Flash);
+            LadderJobTests.RunUntilPhase(game, duel, ShowdownPhase.Flash, 0.1);
             game.Press(Buttons.Start);
             NetworkSession session = LadderJobTests.Field<NetworkSession>(duel, "networkSession");
             Assert.False(game.Has<PauseMenuScreen>());
