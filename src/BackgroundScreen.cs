@@ -83,14 +83,6 @@ namespace Avatar_Showdown
             Color col = Color.White;
             col.A = fade;
 
-            if (Assets.ScreenManager.DrawDojo)
-            {
-
-                // Only when DrawDojo is set: the back buffer fades by the inverse of the
-                // transition alpha.
-                ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
-            }
-
             // Blending off: the image is written opaque over the full screen bounds, ignoring
             // texture alpha.
             spriteBatch.Begin(SpriteBlendMode.None);
@@ -98,6 +90,14 @@ namespace Avatar_Showdown
             spriteBatch.Draw(backgroundTexture, fullscreen, Color.White);
 
             spriteBatch.End();
+
+            if (Assets.ScreenManager.DrawDojo)
+            {
+
+                // Only when DrawDojo is set: the back buffer fades by the inverse of the
+                // transition alpha, over the image just drawn.
+                ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
+            }
 
 
         }

@@ -86,8 +86,9 @@ namespace Avatar_Showdown
             // simulate actual physics
             Position += Velocity * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-            // make the ball decelerate like it's moving on the floor
-            Velocity *= 0.009f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+            // make the ball decelerate like it's moving on the floor: 0.9% of its speed is left
+            // after a second
+            Velocity *= (float)Math.Pow(0.009f, gameTime.ElapsedGameTime.TotalSeconds);
             
             // prevent the ball from leaving the screen edge
             Position = Vector2.Clamp(Position,

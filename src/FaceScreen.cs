@@ -81,6 +81,7 @@ namespace Avatar_Showdown
 
             MenuEntries.Add(MEmouth);
 
+            MenuEntries.Add(MEaccept);
             MenuEntries.Add(MEcancel);
         }
 
@@ -108,7 +109,8 @@ namespace Avatar_Showdown
 
             // The stick values add up on every input pass, so the offsets keep growing while a
             // stick is held. Right stick X turns at 0.1 per pass.
-            Vector2 ls = input.CurrentGamePadStates[1].ThumbSticks.Left, rs = input.CurrentGamePadStates[1].ThumbSticks.Right;
+            int pad = (int)(ControllingPlayer ?? PlayerIndex.One);
+            Vector2 ls = input.CurrentGamePadStates[pad].ThumbSticks.Left, rs = input.CurrentGamePadStates[pad].ThumbSticks.Right;
 
             pos.X += ls.X;
             pos.Y -= ls.Y;
@@ -245,6 +247,8 @@ namespace Avatar_Showdown
 
             batch.Begin();
             batch.End();
+
+            base.Draw(gameTime);
         }
     }
 }

@@ -100,7 +100,9 @@ namespace Avatar_Showdown
 
             gameFont = Assets.font_Karate_36;
 
-            backgroundTexture = Assets.tx_dojo;
+            // Loaded through this screen's own content manager, since UnloadContent disposes it;
+            // the dojo that Assets shares stays for the other screens.
+            backgroundTexture = content.Load<Texture2D>("textures/dojoBackground");
             if (showdown != null)
             {
                 // Showdown loads its own content here; the screen does not load it for it.

@@ -115,6 +115,8 @@ namespace Avatar_Showdown
                     NetworkSessionComponent.EndSessionImmediately(ScreenManager);
                     MessageBoxScreen errorScreen = new MessageBoxScreen("you have been disconnected");
                     Functions.GoToMainMenu(errorScreen, null);
+                    // The session is disposed now, so there is nothing left to pump.
+                    return;
                 }
 
                 // Pump the underlying session object.
@@ -143,8 +145,9 @@ namespace Avatar_Showdown
             {
                 playerIndex = (PlayerIndex)localGamer.SignedInGamer.PlayerIndex;
 
-                // see if the sign-in prompt is being requested
-                if (input.IsMenuSelect(null, out playerIndex2))
+                // see if the sign-in prompt is being requested; any pad may ask, so this is
+                // checked on the first gamer's pass only, for one sign-in screen a press
+                if (localGamer == networkSession.LocalGamers[0] && input.IsMenuSelect(null, out playerIndex2))
                 {
                     if (networkSession.SessionProperties[0] == (int)Sts.NetMode.casual)
                     {
@@ -158,7 +161,7 @@ namespace Avatar_Showdown
                 {
                     HandleMenuSelect(localGamer);
                 }
-                else if (input.IsNewButtonPress(Buttons.Y, this.ControllingPlayer, out playerIndex2))
+                else if (input.IsNewButtonPress(Buttons.Y, playerIndex, out playerIndex2))
                 {
                     SignedInGamer gamer = Functions.GetSignedInGamer(playerIndex2);
                     // The friends guide needs a gamer signed in to Live on that pad; otherwise the
@@ -301,7 +304,7 @@ namespace Avatar_Showdown
 
 
                 textPosition.X += Assets.font_Karate_36.MeasureString("when ").X;
-                Tools.drawOutlineText(spriteBatch, "ready", textPosition, 3, StrokeType.full, color2, Color.Black);
+                Tools.drawOutlineText(spriteBatch, "ready", textPosition, 3, StrokeType.full, color2, color);
 
             }
 

@@ -104,10 +104,11 @@ namespace Avatar_Showdown
             {
                 if (!IsExiting)
                 {
-                    // Once the networkSession ends, return to the lobby.
-                    if (networkSession.SessionState == NetworkSessionState.Ended)
+                    // Once the game ends and the networkSession is back in its lobby, return to
+                    // the lobby.
+                    if (networkSession.SessionState == NetworkSessionState.Lobby)
                     {
-                        // When the session ends, the lobby is loaded with the same session.
+                        // The lobby is loaded with the same session.
                         LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(), new LobbyScreen(networkSession));
                     }
                     else if (networkSession.SessionState == NetworkSessionState.Playing)

@@ -74,6 +74,8 @@ namespace Avatar_Showdown
         public override void UnloadContent()
         {
             avatarManager.UnloadContent();
+            sound.Dispose();
+            networkSession.GamerLeft -= quitGame;
             base.UnloadContent();
         }
         #endregion
@@ -450,10 +452,10 @@ namespace Avatar_Showdown
                     {
                         timeOutcome += gameTime.ElapsedGameTime.TotalSeconds;
 
-                        // A new round starts only while the session still plays and nobody has
-                        // reached the wins needed; otherwise checkVictory has already moved to the
-                        // victory screen.
-                        if (networkSession.SessionState == NetworkSessionState.Playing && checkVictory() == false)
+                        // After the outcome has shown for 3 seconds, a new round starts only while
+                        // the session still plays and nobody has reached the wins needed; otherwise
+                        // checkVictory has already moved to the victory screen.
+                        if (timeOutcome > 3 && networkSession.SessionState == NetworkSessionState.Playing && checkVictory() == false)
                             enterPhase(MatchPhase.Setup);
                     }
                 }

@@ -187,6 +187,8 @@ namespace Avatar_Showdown
         public override void UnloadContent()
         {
             AvatarManager.UnloadContent();
+            sound.Dispose();
+            networkSession.GamerLeft -= quitGame;
             base.UnloadContent();
         }
 
@@ -1012,7 +1014,7 @@ namespace Avatar_Showdown
                     Guide.DelayNotifications(TimeSpan.FromSeconds(10));
 
 
-                    foreach (NetworkGamer gamer in networkSession.AllGamers)
+                    foreach (NetworkGamer gamer in networkSession.LocalGamers)
                     {
                         if (gamer.IsHost)
                         {

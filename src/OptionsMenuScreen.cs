@@ -45,6 +45,7 @@ namespace Avatar_Showdown
             backMenuEntry.Selected += OnCancel;
 
             // Add entries to the menu.
+            MenuEntries.Add(volumeMenuEntry);
             MenuEntries.Add(backMenuEntry);
         }
 
@@ -66,9 +67,10 @@ namespace Avatar_Showdown
         /// </summary>
         void VolumeMenuEntrySelected(object sender, EventArgs e)
         {
-            // Each selection raises the master volume for all sound effects by 0.1, then the label
-            // is refreshed to match.
-            SoundEffect.MasterVolume += 0.1f;
+            // Each selection raises the master volume for all sound effects by 0.1, up to full
+            // volume, and from full volume goes back to silent; then the label is refreshed to
+            // match.
+            SoundEffect.MasterVolume = (SoundEffect.MasterVolume >= 1f) ? 0f : Math.Min(1f, SoundEffect.MasterVolume + 0.1f);
             SetMenuEntryText();
         }
 

@@ -102,7 +102,9 @@ namespace Avatar_Showdown
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
 
-            backgroundTexture = Assets.tx_dojo;
+            // Loaded through this screen's own content manager, since UnloadContent disposes it;
+            // the dojo that Assets shares stays for the other screens.
+            backgroundTexture = content.Load<Texture2D>("textures/dojoBackground");
 
             if (showdown != null)
                 showdown.LoadContent();
@@ -267,16 +269,17 @@ namespace Avatar_Showdown
                         {
                             NetworkGamer sender;
                             gamer.ReceiveData(packetReader, out sender);
-                            // Own packets are skipped. Remote values are stored on the receiving
-                            // local gamer's OnlinePlayer (gamer.Tag).
+                            // Own packets are skipped. Remote values are stored on the sender's
+                            // own OnlinePlayer (sender.Tag), made on its first packet.
                             if (!sender.IsLocal)
                             {
-                                OnlinePlayer remotePlayer = gamer.Tag as OnlinePlayer;
+                                OnlinePlayer remotePlayer = sender.Tag as OnlinePlayer;
+                                if (remotePlayer == null)
+                                    sender.Tag = remotePlayer = new OnlinePlayer();
                                 remotePlayer.HasInitialized = packetReader.ReadBoolean();
-                                // Reads exactly as many bytes as the receiver's current
-                                // description holds. The local description must already be set,
-                                // and the sender's must be the same length.
-                                remotePlayer.AvatarDescription = packetReader.ReadBytes(remotePlayer.AvatarDescription.Length);
+                                // Reads exactly as many bytes as the receiver's own description
+                                // holds, so the sender's must be the same length.
+                                remotePlayer.AvatarDescription = packetReader.ReadBytes(gamer.SignedInGamer.Avatar.Description.Length);
                             }
                         }
 
@@ -313,8 +316,8 @@ namespace Avatar_Showdown
                 foreach (NetworkGamer gamer in networkSession.AllGamers)
                 {
                     OnlinePlayer player = gamer.Tag as OnlinePlayer;
-                    // Only gamers with an OnlinePlayer tag draw. The constructor tags local gamers
-                    // only.
+                    // Only gamers with an OnlinePlayer tag draw. The constructor tags local gamers,
+                    // and a remote gamer is tagged by its first packet.
                     if (player != null)
                     {
                         player.Draw(gameTime);

@@ -50,9 +50,11 @@ namespace Avatar_Showdown
                 if( timer.timeRemaining <= 0 )
                 {
                     timer.Fire();
-                    // Reloads the full interval and drops any overshoot: with a 1.0 interval and
-                    // 1.3 seconds elapsed, the timer restarts at 1.0, not 0.7.
-                    timer.timeRemaining = timer.interval;
+                    // Unless the handler stopped it, reloads the full interval and drops any
+                    // overshoot: with a 1.0 interval and 1.3 seconds elapsed, the timer restarts at
+                    // 1.0, not 0.7.
+                    if (Timers.Contains(timer))
+                        timer.timeRemaining = timer.interval;
                 }
             }
         }

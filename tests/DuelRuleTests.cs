@@ -200,6 +200,22 @@ namespace AvatarShowdown.Tests
         }
 
         /// <summary>
+        /// The test network screen's balls slow down like on a floor: a frame takes a little off,
+        /// a second nearly all.
+        /// </summary>
+        [Fact]
+        public void BallSlowsDownOverASecondNotAtOnce()
+        {
+            Ball ball = new Ball { Position = new Vector2(640, 360), Velocity = new Vector2(500, 0) };
+            GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
+            ball.Update(frame);
+            Assert.InRange(ball.Velocity.X, 400, 500);
+            for (int i = 1; i < 60; i++)
+                ball.Update(frame);
+            Assert.InRange(ball.Velocity.X, 1, 10);
+        }
+
+        /// <summary>
         /// Makes a duelist answer with the given reaction time.
         /// </summary>
         static void Answer(Avy avy, double time)

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Avatar_Showdown;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -99,6 +103,53 @@ namespace AvatarShowdown.Tests
 
             game.RunUntil<CreditsScreen>(3);
             Assert.IsType<CreditsScreen>(Assert.Single(game.Screens.GetScreens()));
+        }
+
+        [Theory]
+        [InlineData(typeof(ShowdownScreen))]
+        [InlineData(typeof(GameplayScreen))]
+        public void MatchScreenGoneLeavesTheSharedDojoForTheMenus(Type screenType)
+        {
+            GameDriver game = GameDriver.Start();
+            game.ToMainMenu();
+            GameScreen screen = (GameScreen)Activator.CreateInstance(screenType, new object[] { null });
+            game.Screens.AddScreen(screen, null);
+            game.Step();
+            game.Screens.RemoveScreen(screen);
+            Assert.False(Assets.tx_dojo.IsDisposed);
+        }
+
+        [Fact]
+        public void OptionsVolumeEntryStepsUpToFullThenBackToSilent()
+        {
+            GameDriver game = GameDriver.Start();
+            game.ToMainMenu();
+            game.Screens.AddScreen(new OptionsMenuScreen(), PlayerIndex.One);
+            MenuScreen options = game.RunUntil<OptionsMenuScreen>();
+            try
+            {
+                SoundEffect.MasterVolume = 0.95f;
+                options.MenuEntries[0].OnSelectEntry(PlayerIndex.One);
+                Assert.Equal(1f, SoundEffect.MasterVolume);
+                options.MenuEntries[0].OnSelectEntry(PlayerIndex.One);
+                Assert.Equal(0f, SoundEffect.MasterVolume);
+                Assert.Equal("Volume: 0", options.MenuEntries[0].Text);
+            }
+            finally
+            {
+                SoundEffect.MasterVolume = 1f;
+            }
+        }
+
+        [Fact]
+        public void FaceEditorSaveAsksForAProfile()
+        {
+            GameDriver game = GameDriver.Start();
+            game.ToMainMenu();
+            game.Screens.AddScreen(new FaceScreen(), PlayerIndex.One);
+            FaceScreen face = game.RunUntil<FaceScreen>();
+            face.MenuEntries.First(e => e.Text == "Save").OnSelectEntry(PlayerIndex.One);
+            Assert.Contains(game.Screens.GetScreens(), s => s is ProfileSignInScreen);
         }
     }
 }

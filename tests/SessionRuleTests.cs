@@ -68,6 +68,25 @@ namespace AvatarShowdown.Tests
             Assert.True(session.IsEveryoneReady);
         }
 
+        /// <summary>
+        /// With two gamers in the lobby, one press of A opens one sign-in screen, and one press of
+        /// Y one friends list, however many gamers the lobby checks.
+        /// </summary>
+        [Fact]
+        public void OnePressInLobbyWithTwoGamersActsOnce()
+        {
+            GameDriver game = GameDriver.Start();
+            SessionJobTests.ToLocalLobbyWithTwo(game);
+            game.Run(1);
+            LobbyScreen lobby = (LobbyScreen)game.Top;
+            lobby.HandleInput(GameDriver.Input(Buttons.A, PlayerIndex.Two));
+            Assert.Single(game.Screens.GetScreens(), s => s is ProfileSignInScreen);
+
+            game.Run(2);
+            string printed = MenuJobTests.Printed(() => game.Press(Buttons.Y, PlayerIndex.Two));
+            Assert.Single(printed.Split('\n', System.StringSplitOptions.RemoveEmptyEntries));
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -98,15 +117,36 @@ namespace AvatarShowdown.Tests
             Assert.Equal(starts, game.Has<OnlineShowdownScreen>());
         }
 
-        [Fact]
-        public void SessionEndedUnderThePlayerGoesToMainMenuWithTheReason()
+        /// <summary>
+        /// The session ends under the lobby: by its host, which raises SessionEnded, or by the
+        /// game dropping it, which the lobby finds on its next update.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SessionEndedUnderThePlayerGoesToMainMenuWithTheReason(bool droppedByTheGame)
         {
             GameDriver game = GameDriver.Start();
             NetworkSession session = ToLobby(game, false);
-            session.Dispose();
+            if (droppedByTheGame)
+                NetworkSessionComponent.EndSessionImmediately(game.Screens);
+            else
+                session.Dispose();
             MessageBoxScreen box = game.RunUntil<MessageBoxScreen>();
-            Assert.Equal(Resources.ErrorHostEndedSession, LadderJobTests.Field<string>(box, "message"));
+            Assert.Equal(droppedByTheGame ? "you have been disconnected" : Resources.ErrorHostEndedSession,
+                         LadderJobTests.Field<string>(box, "message"));
             Assert.True(game.Has<MainMenuScreen>());
+        }
+
+        [Fact]
+        public void SessionBackInItsLobbyTakesTheDuelToTheLobby()
+        {
+            GameDriver game = GameDriver.Start();
+            OnlineShowdownScreen duel = LadderJobTests.ToDuel(game, Resources.EasyMode);
+            NetworkSession session = LadderJobTests.Field<NetworkSession>(duel, "networkSession");
+            session.EndGame();
+            LobbyScreen lobby = game.RunUntil<LobbyScreen>();
+            Assert.Same(session, LadderJobTests.Field<NetworkSession>(lobby, "networkSession"));
         }
 
         /// <summary>

@@ -257,13 +257,15 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         /// <summary>
-        /// Raises GamerJoined for the gamers who joined since the last Update, oldest first.
+        /// Raises GamerJoined for the gamers who joined since the last Update, oldest first. A
+        /// disposed session can't be pumped.
         /// </summary>
         public void Update()
         {
-            // Screens still pump a session in the frame they end it, so a disposed one just has
-            // nothing more to do.
-            while (!IsDisposed && pendingEvents.Count > 0)
+            if (IsDisposed)
+                throw new ObjectDisposedException("NetworkSession");
+
+            while (pendingEvents.Count > 0)
             {
                 GamerJoinedEventArgs pending = pendingEvents.Dequeue();
 
