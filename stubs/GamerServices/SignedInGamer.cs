@@ -19,7 +19,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             Gamertag = "Player " + playerIndex;
             IsSignedInToLive = true;
             Avatar = AvatarDescription.CreateRandom();
-            GameDefaults = new GamerDefaults();
+            GameDefaults = new GameDefaults();
             Presence = new GamerPresence();
         }
 
@@ -33,7 +33,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public AvatarDescription Avatar { get; private set; }
 
-        public GamerDefaults GameDefaults { get; private set; }
+        public GameDefaults GameDefaults { get; private set; }
 
         /// <summary>
         /// What friends would see this gamer doing; it keeps whatever the game sets.

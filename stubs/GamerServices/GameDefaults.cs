@@ -1,11 +1,11 @@
-// Stands in for the console's GamerDefaults (GamerServices): the game settings a player keeps in
+// Stands in for the console's GameDefaults (GamerServices): the game settings a player keeps in
 // the profile.
 namespace Microsoft.Xna.Framework.GamerServices
 {
     /// <summary>
     /// Profile-wide game settings; the profiles here set none.
     /// </summary>
-    public class GamerDefaults
+    public class GameDefaults
     {
         #region Properties
 
