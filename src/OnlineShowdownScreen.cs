@@ -870,12 +870,12 @@ namespace Avatar_Showdown
             }
 
 
-            Color cTest = Color.Black;
+            Color fadeColor = Color.Black;
             // Darkens the whole screen as the transition alpha falls, so the screen fades in and
             // out through black.
-            cTest.A = (byte)(255 - TransitionAlpha);
+            fadeColor.A = (byte)(255 - TransitionAlpha);
             spriteBatch.Begin();
-            spriteBatch.Draw(Assets.tx_blank, Sts.ScreenBounds, cTest);
+            spriteBatch.Draw(Assets.tx_blank, Sts.ScreenBounds, fadeColor);
             spriteBatch.End();
 
             base.Draw(gameTime);
@@ -896,17 +896,17 @@ namespace Avatar_Showdown
 
         private void drawVSScreen(float amount)
         {
-            int width = (int)(Sts.ScreenBounds.Width);
+            int width = Sts.ScreenBounds.Width;
             Rectangle bgRect = new Rectangle(0, 0, width, width * 2);
 
             // Amount 1 puts the panels fully in place; amount 0 pushes them a full screen width
             // away on each side.
             float distance = Sts.ScreenBounds.Width * (1 - amount);
 
-            spriteBatch.Draw(Assets.tx_blank, new Vector2(0 - distance, 0), new Rectangle?(bgRect),
+            spriteBatch.Draw(Assets.tx_blank, new Vector2(0 - distance, 0), bgRect,
                 Color.Black, MathHelper.PiOver4, new Vector2(bgRect.Center.X, bgRect.Center.Y), 1, SpriteEffects.None, 0);
 
-            spriteBatch.Draw(Assets.tx_blank, new Vector2(Sts.ScreenBounds.Right + distance, Sts.ScreenBounds.Bottom), new Rectangle?(bgRect),
+            spriteBatch.Draw(Assets.tx_blank, new Vector2(Sts.ScreenBounds.Right + distance, Sts.ScreenBounds.Bottom), bgRect,
                 Color.Black, MathHelper.PiOver4, new Vector2(bgRect.Center.X, bgRect.Center.Y), 1, SpriteEffects.None, 0);
             float avatarXMod = 16f;
 
@@ -1085,45 +1085,45 @@ namespace Avatar_Showdown
         /// </summary>
         void CheckOutcome()
         {
-            Avy avatar1, avatar2;
-            avatar2 = null;
-            avatar1 = null;
+            Avy avy1, avy2;
+            avy2 = null;
+            avy1 = null;
             foreach (NetworkGamer gamer in networkSession.AllGamers)
             {
                 // Look up the Player instance belonging to this gamer.
-                Avy avatar = gamer.Tag as Avy;
-                if (avatar != null)
+                Avy avy = gamer.Tag as Avy;
+                if (avy != null)
                 {
-                    if (avatar1 == null)
+                    if (avy1 == null)
                     {
-                        avatar1 = avatar;
+                        avy1 = avy;
                     }
-                    else if (avatar2 == null)
+                    else if (avy2 == null)
                     {
-                        avatar2 = avatar;
+                        avy2 = avy;
                     }
                 }
             }
-            if (avatar1 == null)
+            if (avy1 == null)
             {
-                avatar1 = CPAvy;
+                avy1 = CPAvy;
             }
-            else if (avatar2 == null)
+            else if (avy2 == null)
             {
-                avatar2 = CPAvy;
+                avy2 = CPAvy;
             }
-            if (avatar1 != null && avatar2 != null)
+            if (avy1 != null && avy2 != null)
             {
                 if (showdownPhase == ShowdownPhase.Wait)
                 {
                     // Any response before the flash is a foul; if both responded early, the one
                     // with the lower response time is charged, and an exact tie charges no one but
                     // still enters the foul screen.
-                    if (avatar1.hasResponded || avatar2.hasResponded)
+                    if (avy1.hasResponded || avy2.hasResponded)
                     {
-                        if (avatar1.hasResponded != avatar2.hasResponded)
+                        if (avy1.hasResponded != avy2.hasResponded)
                         {
-                            if (avatar1.hasResponded)
+                            if (avy1.hasResponded)
                             {
                                 fouls1++;
                                 Foul(this.avatar1);
@@ -1134,12 +1134,12 @@ namespace Avatar_Showdown
                                 Foul(this.avatar2);
                             }
                         }
-                        else if (avatar1.timeResponse < avatar2.timeResponse)
+                        else if (avy1.timeResponse < avy2.timeResponse)
                         {
                             fouls1++;
                             Foul(this.avatar1);
                         }
-                        else if (avatar2.timeResponse < avatar1.timeResponse)
+                        else if (avy2.timeResponse < avy1.timeResponse)
                         {
                             fouls2++;
                             Foul(this.avatar2);
@@ -1154,29 +1154,29 @@ namespace Avatar_Showdown
                 {
                     // The round ends once both have responded, or one has and the other's time is
                     // over a second slower.
-                    if (avatar1.hasResponded && avatar2.hasResponded || (avatar1.hasResponded && avatar2.timeResponse > avatar1.timeResponse + 1 || avatar2.hasResponded && avatar1.timeResponse > avatar2.timeResponse + 1))
+                    if (avy1.hasResponded && avy2.hasResponded || (avy1.hasResponded && avy2.timeResponse > avy1.timeResponse + 1 || avy2.hasResponded && avy1.timeResponse > avy2.timeResponse + 1))
                     {
                         // A side slower by more than half a second has its time hidden after the
                         // round.
-                        if (avatar1.hasResponded && avatar2.timeResponse > avatar1.timeResponse + 0.5)
+                        if (avy1.hasResponded && avy2.timeResponse > avy1.timeResponse + 0.5)
                         {
                             goodTime2 = false;
                         }
-                        else if (avatar2.hasResponded && avatar1.timeResponse > avatar2.timeResponse + 0.5)
+                        else if (avy2.hasResponded && avy1.timeResponse > avy2.timeResponse + 0.5)
                         {
                             goodTime1 = false;
                         }
                         // The lower response time wins and sets bestTime; equal times are a tie
                         // with no wins given.
-                        if (avatar1.timeResponse < avatar2.timeResponse)
+                        if (avy1.timeResponse < avy2.timeResponse)
                         {
-                            bestTime = avatar1.timeResponse;
+                            bestTime = avy1.timeResponse;
                             Winner(this.avatar1);
                             Loser(this.avatar2);
                         }
-                        else if (avatar2.timeResponse < avatar1.timeResponse)
+                        else if (avy2.timeResponse < avy1.timeResponse)
                         {
-                            bestTime = avatar2.timeResponse;
+                            bestTime = avy2.timeResponse;
                             Winner(this.avatar2);
                             Loser(this.avatar1);
                         }
@@ -1190,7 +1190,7 @@ namespace Avatar_Showdown
                     }
                     else if (showdownPhase == ShowdownPhase.Flash)
                     {
-                        if (avatar1.hasResponded != avatar2.hasResponded)
+                        if (avy1.hasResponded != avy2.hasResponded)
                         {
                             iLoopCount++;
                         }
@@ -1222,17 +1222,17 @@ namespace Avatar_Showdown
                 }
 
                 int level = 0;
-                Avatar av1, av2;
+                Avatar winnerAvatar, loserAvatar;
 
                 if (index == 0)
                 {
-                    av1 = this.avatar1;
-                    av2 = this.avatar2;
+                    winnerAvatar = this.avatar1;
+                    loserAvatar = this.avatar2;
                 }
                 else
                 {
-                    av1 = this.avatar2;
-                    av2 = this.avatar1;
+                    winnerAvatar = this.avatar2;
+                    loserAvatar = this.avatar1;
                 }
 
                 victoryDecided = true;
@@ -1282,7 +1282,7 @@ namespace Avatar_Showdown
                         }
                         else
                         {
-                            LoadingScreen.Load(ScreenManager, false, null, new VictoryScreen(networkSession, av1, av2, name, level));
+                            LoadingScreen.Load(ScreenManager, false, null, new VictoryScreen(networkSession, winnerAvatar, loserAvatar, name, level));
                         }
                     }
                 }
