@@ -104,7 +104,7 @@ namespace Avatar_Showdown
             {
                 if (!IsExiting)
                 {
-                    // Once the game ends and the networkSession is back in its lobby, return to
+                    // Once the game ends and the session is back in its lobby, return to
                     // the lobby.
                     if (networkSession.SessionState == NetworkSessionState.Lobby)
                     {
@@ -130,7 +130,7 @@ namespace Avatar_Showdown
                         }
 
 
-                        // Update the network networkSession.
+                        // Update the network session.
                         networkSession.Update();
                         // Checked again after Update, before any packets are read.
                         if (networkSession == null)
@@ -168,7 +168,7 @@ namespace Avatar_Showdown
                 base.Draw(gameTime);
             }
             /// <summary>
-            /// Draws the gameplay screen when a networkSession is active.
+            /// Draws the gameplay screen when a network session is active.
             /// </summary>
             private void DrawNetworkSession()
             {

@@ -287,7 +287,7 @@ namespace Avatar_Showdown
                     avatarHostFace = new Avatar(netHost.AvatarDescription);
                     avatarHost.Position = new Vector3(Sts.ScreenBoundsSafe.Left + (Sts.ScreenBoundsSafe.Width / 5f) * 1, 0, 0);
                     avatarHost.Velocity = new Vector3(0f, 0f, 0f);
-                    avatarHost.Rotation = new Vector3(0f, (float)(Math.PI / 2), 0f);
+                    avatarHost.Rotation = new Vector3(0f, MathHelper.PiOver2, 0f);
                     avatarHost.SetExpression(ExpressionType.Angry);
 
                     avatarManager.AddAvatar(avatarHost);
@@ -304,7 +304,7 @@ namespace Avatar_Showdown
                     avatarClientFace = new Avatar(netClient.AvatarDescription);
                     avatarClient.Position = new Vector3(Sts.ScreenBoundsSafe.Right - (Sts.ScreenBoundsSafe.Width / 5f) * 1, 0, 0); ;
                     avatarClient.Velocity = new Vector3(0f, 0f, 0f);
-                    avatarClient.Rotation = new Vector3(0f, (float)(Math.PI / 2), 0f);
+                    avatarClient.Rotation = new Vector3(0f, MathHelper.PiOver2, 0f);
                     avatarClient.SetExpression(ExpressionType.Angry);
 
                     avatarManager.AddAvatar(avatarClient);
@@ -369,7 +369,7 @@ namespace Avatar_Showdown
                 {
                     // timeRound is reset on entering Wait, so in that phase it counts seconds
                     // since the wait began and is compared with the host's FlashTime.
-                    timeRound += (double)gameTime.ElapsedGameTime.TotalSeconds;
+                    timeRound += gameTime.ElapsedGameTime.TotalSeconds;
 
                     if (phase == MatchPhase.Initialize)
                     {
@@ -489,9 +489,9 @@ namespace Avatar_Showdown
                     avatarHost.SetExpression(ExpressionType.Angry);
                     avatarClient.SetExpression(ExpressionType.Angry);
                     avatarHost.Position = new Vector3(Sts.ScreenBoundsSafe.Left + (Sts.ScreenBoundsSafe.Width / 5f) * 1, 0, 0);
-                    avatarHost.Rotation = new Vector3(0f, (float)(Math.PI / 2), 0f);
+                    avatarHost.Rotation = new Vector3(0f, MathHelper.PiOver2, 0f);
                     avatarClient.Position = new Vector3(Sts.ScreenBoundsSafe.Right - (Sts.ScreenBoundsSafe.Width / 5f) * 1, 0, 0); ;
-                    avatarClient.Rotation = new Vector3(0f, (float)(-Math.PI / 2), 0f);
+                    avatarClient.Rotation = new Vector3(0f, -MathHelper.PiOver2, 0f);
 
                     break;
                 case MatchPhase.Wait:
@@ -547,11 +547,11 @@ namespace Avatar_Showdown
                 case MatchPhase.Flash:
                     spriteBatch.Draw(
                         tx_flash,
-                        new Vector2((float)Sts.ScreenBoundsSafe.Center.X, (float)Sts.ScreenBoundsSafe.Center.Y),
+                        new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Center.Y),
                         null,
                         Color.White,
                         0f,
-                        new Vector2((float)tx_flash.Width, (float)tx_flash.Height) / 2,
+                        new Vector2(tx_flash.Width, tx_flash.Height) / 2,
                         1f,
                         SpriteEffects.None,
                         0f);
@@ -736,7 +736,7 @@ namespace Avatar_Showdown
             {
                 // Example: with count 16 each copy is placed 22.5 degrees further round the
                 // circle.
-                Vector2 placementPos = position + Tools.RadiansToVector((float)(Math.PI * 2 / (float)count) * (i + 1)) * offset;
+                Vector2 placementPos = position + Tools.RadiansToVector((float)(Math.PI * 2 / count) * (i + 1)) * offset;
                 spriteBatch.DrawString(font, text, placementPos, backColor, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
             }
             spriteBatch.DrawString(font, text, position, foreColor, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
@@ -749,21 +749,21 @@ namespace Avatar_Showdown
             Rectangle backRect = new Rectangle(0, 0, Sts.ScreenBounds.Width, Sts.ScreenBounds.Width * 2);
             // At amount 1 xpos is 0 and both strips meet in the middle; at 0 each is pushed a full
             // screen width out.
-            float xpos = (float)Sts.ScreenBounds.Width * (1f - amount);
+            float xpos = Sts.ScreenBounds.Width * (1f - amount);
             spriteBatch.Draw(Assets.tx_blank,
                 new Vector2(-xpos, 0),
                 backRect,
                 Color.Black,
-                (float)(Math.PI * 0.25),
+                MathHelper.PiOver4,
                 new Vector2(backRect.Center.X, backRect.Center.Y),
                 1f,
                 SpriteEffects.None,
                 0f);
             spriteBatch.Draw(Assets.tx_blank,
-                new Vector2((float)Sts.ScreenBounds.Right + xpos, Sts.ScreenBounds.Bottom),
+                new Vector2(Sts.ScreenBounds.Right + xpos, Sts.ScreenBounds.Bottom),
                 backRect,
                 Color.Black,
-                (float)(Math.PI * 0.25),
+                MathHelper.PiOver4,
                 new Vector2(backRect.Center.X, backRect.Center.Y),
                 1f,
                 SpriteEffects.None,
@@ -777,7 +777,7 @@ namespace Avatar_Showdown
                 float hostHeight = 1f * avatarHostFace.avatarDescription.Height * 240.4444f + (-431.7899f);
                 // The faces slide with the panels, at half their speed, from each side of the
                 // center.
-                avatarHostFace.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - (float)(xpos * 0.5f) - Sts.ScreenBoundsSafe.Width / faceDivisor, hostHeight - 30, 650);
+                avatarHostFace.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - xpos * 0.5f - Sts.ScreenBoundsSafe.Width / faceDivisor, hostHeight - 30, 650);
                 avatarHostFace.Rotation = new Vector3(0, (float)(Math.PI / 3f), 0);
                 AvatarExpression ex = new AvatarExpression() { LeftEye = AvatarEye.Angry, RightEye = AvatarEye.Angry, LeftEyebrow = AvatarEyebrow.Angry, RightEyebrow = AvatarEyebrow.Angry, Mouth = AvatarMouth.Angry };
                 avatarHostFace.customExpression = ex;
@@ -785,9 +785,8 @@ namespace Avatar_Showdown
             if (avatarClientFace != null) if (avatarClientFace.avatarDescription != null)
             {
                 float clientHeight = 1f * avatarClientFace.avatarDescription.Height * 240.4444f + (-431.7899f);
-                avatarClientFace.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X + (float)(xpos * 0.5f) + Sts.ScreenBoundsSafe.Width / faceDivisor, clientHeight, 650);
+                avatarClientFace.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X + xpos * 0.5f + Sts.ScreenBoundsSafe.Width / faceDivisor, clientHeight, 650);
                 avatarClientFace.Rotation = new Vector3(0, (float)(-Math.PI / 3f), 0);
-                AvatarExpression ex = new AvatarExpression() { LeftEye = AvatarEye.Angry, RightEye = AvatarEye.Angry, LeftEyebrow = AvatarEyebrow.Angry, RightEyebrow = AvatarEyebrow.Angry, Mouth = AvatarMouth.Angry };
                 avatarClientFace.SetExpression(ExpressionType.Angry);
             }
         }

@@ -68,7 +68,7 @@ namespace Avatar_Showdown
                 // local gamers since only they come through here.
                 if (!ball.hasInitialized)
                 {
-                    ball.Initialize((SignedInGamer)gamer.SignedInGamer);
+                    ball.Initialize(gamer.SignedInGamer);
                     ball.hasInitialized = true;
                 }
 
