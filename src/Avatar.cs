@@ -156,11 +156,11 @@ namespace Avatar_Showdown
                     customExpression.RightEyebrow = (AvatarEyebrow)2;
                     break;
                 case ExpressionType.Angry:
-                    customExpression.Mouth = (AvatarMouth)2;
-                    customExpression.LeftEye = (AvatarEye)2;
-                    customExpression.RightEye = (AvatarEye)2;
-                    customExpression.LeftEyebrow = (AvatarEyebrow)2;
-                    customExpression.RightEyebrow = (AvatarEyebrow)2;
+                    customExpression.Mouth = AvatarMouth.Angry;
+                    customExpression.LeftEye = AvatarEye.Angry;
+                    customExpression.RightEye = AvatarEye.Angry;
+                    customExpression.LeftEyebrow = AvatarEyebrow.Angry;
+                    customExpression.RightEyebrow = AvatarEyebrow.Angry;
                     break;
                 case ExpressionType.Sad:
                     customExpression.Mouth = (AvatarMouth)1;
@@ -205,7 +205,7 @@ namespace Avatar_Showdown
             hasSetBones = true;
             // Enum values 0 to 8 index idleAnimations directly; anything above is treated as a
             // custom clip chosen by animationIndex.
-            if ((int)currentType <= 8)
+            if (currentType <= AnimationType.Idle4)
             {
                 idleAnimations[(int)currentType].Update(
                 gameTime.ElapsedGameTime, false);

@@ -66,8 +66,8 @@ namespace Avatar_Showdown
 
 
 
-            CustomAvatarAnimationData Empunch = Assets.av_punch;
-            customAnimations[0] = new CustomAvatarAnimationPlayer(Empunch.Name, Empunch.Length, Empunch.Keyframes);
+            CustomAvatarAnimationData punch = Assets.av_punch;
+            customAnimations[0] = new CustomAvatarAnimationPlayer(punch.Name, punch.Length, punch.Keyframes);
 
             CustomAvatarAnimationData faint = Assets.av_faint;
             customAnimations[1] = new CustomAvatarAnimationPlayer(faint.Name, faint.Length, faint.Keyframes);
@@ -167,17 +167,17 @@ namespace Avatar_Showdown
         /// With no indices every avatar draws. Otherwise only listed indices draw, in avatar order.
         /// Out-of-range indices are ignored, and a repeated index draws that avatar twice.
         /// </summary>
-        public void Draw(GameTime gameTime, params int[] indecies)
+        public void Draw(GameTime gameTime, params int[] indices)
         {
             for (int i = 0; i < avatars.Count; i++)
             {
-                if (indecies.Length < 1)
+                if (indices.Length < 1)
                     avatars[i].Draw(gameTime);
                 else
                 {
-                    for (int d = 0; d < indecies.Length; d++)
+                    for (int d = 0; d < indices.Length; d++)
                     {
-                        if (i == indecies[d])
+                        if (i == indices[d])
                             avatars[i].Draw(gameTime);
                     }
                 }

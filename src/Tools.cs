@@ -259,9 +259,9 @@ namespace Avatar_Showdown
         public static Color ColorInverse(Color color)
         {
             // Alpha is not carried over, so the result uses the three-byte Color constructor.
-            int R = 255 - (int)color.R;
-            int G = 255 - (int)color.G;
-            int B = 255 - (int)color.B;
+            int R = 255 - color.R;
+            int G = 255 - color.G;
+            int B = 255 - color.B;
 
             return new Color((byte)R, (byte)G, (byte)B);
         }
@@ -274,10 +274,9 @@ namespace Avatar_Showdown
         /// <returns></returns>
         public static Texture2D FlipTexture(Texture2D texture, bool horizontal)
         {
-            Texture2D flipped = texture;
             Color[] data = new Color[texture.Width * texture.Height];
             texture.GetData<Color>(data);
-            return flipped;
+            return texture;
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum AvatarMouth
     {
         /// <summary>
-        /// Numbered as the game's own angry face (Avatar.SetExpression) casts it.
+        /// Numbered as the game's own angry face (Avatar.SetExpression) uses it.
         /// </summary>
         Angry = 2,
     }
