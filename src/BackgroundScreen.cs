@@ -75,13 +75,7 @@ namespace Avatar_Showdown
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Rectangle fullscreen = Sts.ScreenBounds;
-
-            byte fade = TransitionAlpha;
-
-            Color col = Color.White;
-            col.A = fade;
 
             // Blending off: the image is written opaque over the full screen bounds, ignoring
             // texture alpha.

@@ -55,8 +55,6 @@ namespace Avatar_Showdown
             // Dims the screen underneath to two thirds of the transition alpha before drawing the
             // side text.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
-            Color White = Color.White, Black = Color.Black;
-            White.A = Black.A = TransitionAlpha;
             Vector2 textPosition = new Vector2(scrollRectangle.Right + 10, scrollRectangle.Top + 10);
 
             ScreenManager.SpriteBatch.Begin();
@@ -84,14 +82,14 @@ namespace Avatar_Showdown
         public static void drawOutlineText(SpriteFont font, SpriteBatch spriteBatch, string text,
             Vector2 position, float offset, int count, Color foreColor, Color backColor, float scale)
         {
-            Vector2 zero = Vector2.Zero;
+            Vector2 origin = Vector2.Zero;
             for (int i = 0; i < count; i++)
             {
-                Vector2 vector = position +
-                    Tools.RadiansToVector((float)Math.PI*2f / count * (i + 1)) * offset;
-                spriteBatch.DrawString(font, text, vector, backColor, 0f, zero, scale, SpriteEffects.None, 0f);
+                Vector2 pos = position +
+                    Tools.RadiansToVector(MathHelper.TwoPi / count * (i + 1)) * offset;
+                spriteBatch.DrawString(font, text, pos, backColor, 0f, origin, scale, SpriteEffects.None, 0f);
             }
-            spriteBatch.DrawString(font, text, position, foreColor, 0f, zero, scale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, text, position, foreColor, 0f, origin, scale, SpriteEffects.None, 0f);
         }
 
         // Private Methods (4) 

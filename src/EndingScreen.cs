@@ -76,7 +76,7 @@ namespace Avatar_Showdown
             // The B button image is placed using the A button's width and height, so it lines up
             // only while both images share a size.
             spriteBatch.Draw(Assets.button_B,
-               new Vector2(Sts.ScreenBoundsSafe.Center.X - Assets.button_A.Width / 2f, Sts.ScreenBoundsSafe.Bottom - Assets.button_A.Height - 0), backColor);
+               new Vector2(Sts.ScreenBoundsSafe.Center.X - Assets.button_A.Width / 2f, Sts.ScreenBoundsSafe.Bottom - Assets.button_A.Height), backColor);
 
             spriteBatch.End();
         }

@@ -63,10 +63,9 @@ namespace Avatar_Showdown
             base.Draw(gameTime);
 
             float scale = 1.0f;
-            Color foreground = Color.Black;
-            Color foreground2 = Color.Black;
+            Color overlayColor = Color.Black;
             // Overlay alpha scales TransitionPosition to 0–255. A position of 0.5 gives 127.
-            foreground2.A = (byte)(TransitionPosition * 255);
+            overlayColor.A = (byte)(TransitionPosition * 255);
 
             string line1 = "All avatars appearing in this game are ";
             string line2 = "fictitious. Any resemblance to real persons,";
@@ -110,7 +109,7 @@ namespace Avatar_Showdown
 
 
             // The black overlay is drawn last, so a higher alpha hides more of the text.
-            ScreenManager.SpriteBatch.Draw(Assets.tx_blank, Sts.ScreenBounds, foreground2);
+            ScreenManager.SpriteBatch.Draw(Assets.tx_blank, Sts.ScreenBounds, overlayColor);
             ScreenManager.SpriteBatch.End();
         }
 

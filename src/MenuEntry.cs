@@ -73,10 +73,6 @@ namespace Avatar_Showdown
                 }
             }
 
-            double time = gameTime.TotalGameTime.TotalSeconds;
-
-            float pulsate = (float)Math.Sin(time * 6);
-
             float scale = isSelected ? 1 + 0.0f * selectionFade : 1;
 
             color.A = screen.TransitionAlpha;
@@ -92,10 +88,10 @@ namespace Avatar_Showdown
 
             // Labels are drawn in lower case, except the SellBuy/SellNo strings, which keep their
             // case.
-            string fl = text.ToLower();
+            string label = text.ToLower();
             if (text == Resources.SellBuy || text == Resources.SellNo)
             {
-                fl = text;
+                label = text;
             }
 
             Color shadowColor = Color.Black;
@@ -109,10 +105,10 @@ namespace Avatar_Showdown
             for (int i = 0, total = isSelected ? 16 : 0; i < total; i++)
             {
                 Vector2 pos = position + Tools.RadiansToVector(MathHelper.TwoPi / total * (i + 1)) * r;
-                spriteBatch.DrawString(font, fl, pos, shadowColor, 0, origin, scale, 0, 0);
+                spriteBatch.DrawString(font, label, pos, shadowColor, 0, origin, scale, 0, 0);
             }
 
-            spriteBatch.DrawString(font, fl, position, color, 0, origin, scale, 0, 0);
+            spriteBatch.DrawString(font, label, position, color, 0, origin, scale, 0, 0);
         }
 
         /// <summary>

@@ -51,7 +51,6 @@ namespace Avatar_Showdown
         #region Load / Unload
         public override void LoadContent()
         {
-            ContentManager content = ScreenManager.Game.Content;
 
             gradientTexture = Assets.tx_gradient;
         }

@@ -26,7 +26,6 @@ namespace Avatar_Showdown
 
         public override void LoadContent()
         {
-            ContentManager content = ScreenManager.Game.Content;
             catTexture = Assets.tx_spinner;
         }
 
@@ -55,15 +54,10 @@ namespace Avatar_Showdown
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            SpriteFont font = ScreenManager.Font;
-            string message = Resources.NetworkBusy;
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
             Vector2 catSize = new Vector2(catTexture.Width);
 
-            Vector2 center = new Vector2((float)Sts.ScreenBoundsSafe.Center.X, (float)Sts.ScreenBoundsSafe.Center.Y);
+            Vector2 center = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Center.Y);
 
-            Rectangle rect = new Rectangle((int)center.X - 256, (int)center.Y - 128, 512, 256);
             Color color = Color.White;
 
             color.A = TransitionAlpha;
