@@ -60,7 +60,7 @@ namespace Avatar_Showdown
             // its X.
             messageCenter = new Vector2(
                 Sts.ScreenBoundsSafe.Center.X + (Sts.ScreenBoundsSafe.Width / 2.0f) - 250,
-                (float)(Sts.ScreenBoundsSafe.Top +190));
+                Sts.ScreenBoundsSafe.Top + 190);
         }
 
 
@@ -69,7 +69,6 @@ namespace Avatar_Showdown
         /// </summary>
         public override void LoadContent()
         {
-             ContentManager content = ScreenManager.Game.Content;
         }
 
         #endregion
@@ -143,7 +142,7 @@ namespace Avatar_Showdown
 
             foreach (LocalNetworkGamer localGamer in networkSession.LocalGamers)
             {
-                playerIndex = (PlayerIndex)localGamer.SignedInGamer.PlayerIndex;
+                playerIndex = localGamer.SignedInGamer.PlayerIndex;
 
                 // see if the sign-in prompt is being requested; any pad may ask, so this is
                 // checked on the first gamer's pass only, for one sign-in screen a press
@@ -271,14 +270,13 @@ namespace Avatar_Showdown
             }
             // Draw the background rectangle.
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
-            SpriteFont font = this.ScreenManager.Font;
             Vector2 center = new Vector2(400, Sts.ScreenBoundsSafe.Top - 10);
-            Color color = Color.Black;
-            Color color2 = Color.White;
+            Color outlineColor = Color.Black;
+            Color textColor = Color.White;
             // Both the fill and outline colours use TransitionAlpha, so the text fades in and out
             // with the screen.
-            color.A = TransitionAlpha;
-            color2.A = TransitionAlpha;
+            outlineColor.A = TransitionAlpha;
+            textColor.A = TransitionAlpha;
 
             // Draw the message box text.
             spriteBatch.Begin();
@@ -292,7 +290,7 @@ namespace Avatar_Showdown
             {
 
                 textPosition = center;
-                Tools.drawOutlineText(spriteBatch, "press", textPosition, 3, StrokeType.full, color2, color);
+                Tools.drawOutlineText(spriteBatch, "press", textPosition, 3, StrokeType.full, textColor, outlineColor);
 
                 // Each word is offset by the measured width of the previous one, so the line flows
                 // without fixed positions.
@@ -300,11 +298,11 @@ namespace Avatar_Showdown
                 spriteBatch.Draw(Assets.button_A, textPosition - new Vector2(0, 5), Color.White);
 
                 textPosition.X += Assets.button_A.Width +10;
-                Tools.drawOutlineText(spriteBatch, "when", textPosition, 3, StrokeType.full, color2, color);
+                Tools.drawOutlineText(spriteBatch, "when", textPosition, 3, StrokeType.full, textColor, outlineColor);
 
 
                 textPosition.X += Assets.font_Karate_36.MeasureString("when ").X;
-                Tools.drawOutlineText(spriteBatch, "ready", textPosition, 3, StrokeType.full, color2, color);
+                Tools.drawOutlineText(spriteBatch, "ready", textPosition, 3, StrokeType.full, textColor, outlineColor);
 
             }
 
@@ -326,7 +324,7 @@ namespace Avatar_Showdown
                 {
                     str = "press";
                     textPosition.X -= Assets.font_Karate_36.MeasureString(str).X / 2;
-                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, color2, color);
+                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, textColor, outlineColor);
 
                     textPosition.Y += Assets.font_Karate_36.MeasureString(str).Y;
                     textPosition.X = messageCenter.X - (Assets.button_A.Width / 2);
@@ -335,7 +333,7 @@ namespace Avatar_Showdown
 
                     str = "to join";
                     textPosition.X = messageCenter.X - (Assets.font_Karate_36.MeasureString(str).X / 2);
-                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, color2, color);
+                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, textColor, outlineColor);
                 }
                 else if (networkSession.SessionProperties[0] == (int)Sts.NetMode.singleplayer)
                 {
@@ -344,13 +342,13 @@ namespace Avatar_Showdown
                     // the casual prompt.
                     textPosition.Y += Assets.font_Karate_36.MeasureString(str).Y / 2;
                     textPosition.X -= Assets.font_Karate_36.MeasureString(str).X / 2;
-                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, color2, color);
+                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, textColor, outlineColor);
 
 
                     textPosition.Y += Assets.font_Karate_36.MeasureString(str).Y;
                     str = "challenger";
                     textPosition.X = messageCenter.X - (Assets.font_Karate_36.MeasureString(str).X / 2);
-                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, color2, color);
+                    Tools.drawOutlineText(spriteBatch, str, textPosition, 3, StrokeType.full, textColor, outlineColor);
                 }
             }
                         

@@ -23,7 +23,7 @@ namespace Avatar_Showdown
         #region Fields
 
         private Vector2 titlePosition;
-        private Vector2 startPositon;
+        private Vector2 startPosition;
 
         /// <summary>
         /// Seconds this screen has been shown while holding focus.
@@ -50,12 +50,12 @@ namespace Avatar_Showdown
 
             // The prompt is anchored at the bottom centre of the safe area. Both offsets use 1.5
             // because Draw renders the text at that scale.
-            startPositon = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Bottom);
+            startPosition = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Bottom);
             // Shifting left by half the scaled width centres the prompt horizontally.
-            startPositon.X -= Assets.font_Karate_36.MeasureString(Resources.PressStart).X / 2f * 1.5f;
+            startPosition.X -= Assets.font_Karate_36.MeasureString(Resources.PressStart).X / 2f * 1.5f;
             // Lifting it by one scaled line height keeps the text above the bottom edge of the
             // safe area.
-            startPositon.Y -= Assets.font_Karate_36.MeasureString(Resources.PressStart).Y * 1.5f;
+            startPosition.Y -= Assets.font_Karate_36.MeasureString(Resources.PressStart).Y * 1.5f;
 
             // The title is centred horizontally, with its top 100 pixels below the top of the safe
             // area.
@@ -165,7 +165,7 @@ namespace Avatar_Showdown
 
             white.A = alpha;
             black.A = alpha;
-            Tools.drawOutlineText(ScreenManager.SpriteBatch, Resources.PressStart.ToLower(), startPositon, 5, 16, white, black, 1.5f);
+            Tools.drawOutlineText(ScreenManager.SpriteBatch, Resources.PressStart.ToLower(), startPosition, 5, 16, white, black, 1.5f);
 
             ScreenManager.SpriteBatch.End();
         }

@@ -136,27 +136,25 @@ namespace Avatar_Showdown
             
             spriteBatch.Begin();
 
-            Color backColor = Color.White;
-            backColor.A = TransitionAlpha;
             Color foreColor = Color.Black;
             foreColor.A = TransitionAlpha;
 
-            float f1 = 1.1f;
+            float titleScale = 1.1f;
             // The title is scaled 1.1, and the same factor is used for measuring and drawing so
             // the centring holds.
-            Vector2 vecS1 = Assets.font_Karate_36.MeasureString(titleText) * f1;
-            Vector2 vect1 = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 40);
-            vect1.X = vect1.X - vecS1.X / 2;
-            vect1.Y += 40;
+            Vector2 titleSize = Assets.font_Karate_36.MeasureString(titleText) * titleScale;
+            Vector2 titlePosition = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 40);
+            titlePosition.X = titlePosition.X - titleSize.X / 2;
+            titlePosition.Y += 40;
 
-            Tools.drawOutlineText(spriteBatch, titleText, vect1, 5f, 16, Color.Red, Color.Black, f1); 
+            Tools.drawOutlineText(spriteBatch, titleText, titlePosition, 5f, 16, Color.Red, Color.Black, titleScale); 
 
-            Vector2 vec2 = new Vector2(Sts.ScreenBoundsSafe.Left, Sts.ScreenBoundsSafe.Top);
-            vec2 += new Vector2(65, 70);
+            Vector2 textPosition = new Vector2(Sts.ScreenBoundsSafe.Left, Sts.ScreenBoundsSafe.Top);
+            textPosition += new Vector2(65, 70);
             // Body text starts under the title, pushed down by the title's scaled height.
-            vec2.Y += vecS1.Y;
+            textPosition.Y += titleSize.Y;
 
-            spriteBatch.DrawString(Assets.font_Verdana, text, vec2, foreColor, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Assets.font_Verdana, text, textPosition, foreColor, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
 
             spriteBatch.End();
         }

@@ -65,13 +65,13 @@ namespace Avatar_Showdown
             {
                 MErematch = new MenuEntry(Resources.Rematch);
             }
-            MenuEntry ME2 = new MenuEntry(Resources.EndMatch);
+            MenuEntry MEendMatch = new MenuEntry(Resources.EndMatch);
 
             MErematch.Selected += rematchEntrySelected;
-            ME2.Selected += quitEntrySelected;
+            MEendMatch.Selected += quitEntrySelected;
 
             MenuEntries.Add(MErematch);
-            MenuEntries.Add(ME2);
+            MenuEntries.Add(MEendMatch);
 
             hasRemovedRematch = false;
 
@@ -115,8 +115,8 @@ namespace Avatar_Showdown
             bool hybrid = Tools.GetRandomBool(0.5f);
             bool lame = Tools.GetRandomBool(0.5f);
 
-            winnerAvatar.PlayAnimation((AnimationType)(hybrid ? AnimationType.Cheer5 : lame ? AnimationType.Cheer1 : AnimationType.Cheer3));
-            winnerAvatar.SetExpression((ExpressionType)(hybrid ? ExpressionType.Sweat3 : lame ? ExpressionType.Sweat1 : ExpressionType.Sweat1));
+            winnerAvatar.PlayAnimation(hybrid ? AnimationType.Cheer5 : lame ? AnimationType.Cheer1 : AnimationType.Cheer3);
+            winnerAvatar.SetExpression(hybrid ? ExpressionType.Sweat3 : lame ? ExpressionType.Sweat1 : ExpressionType.Sweat1);
 
             loserAvatar.Position = new Vector3(Sts.ScreenBoundsSafe.Center.X - offset, down, zoom);
             loserAvatar.Rotation = new Vector3(0, rotation, 0);
@@ -126,8 +126,8 @@ namespace Avatar_Showdown
             hybrid = Tools.GetRandomBool(0.5f);
             lame = Tools.GetRandomBool(0.5f);
             
-            loserAvatar.PlayAnimation((AnimationType)(hybrid ? AnimationType.Moping4 : lame ? AnimationType.Moping0 : AnimationType.Moping1));
-            loserAvatar.SetExpression((ExpressionType)(hybrid ? ExpressionType.Sad3 : lame ? ExpressionType.Sad4 : ExpressionType.Sad2));
+            loserAvatar.PlayAnimation(hybrid ? AnimationType.Moping4 : lame ? AnimationType.Moping0 : AnimationType.Moping1);
+            loserAvatar.SetExpression(hybrid ? ExpressionType.Sad3 : lame ? ExpressionType.Sad4 : ExpressionType.Sad2);
         }
 
         public override void UnloadContent()
@@ -161,40 +161,40 @@ namespace Avatar_Showdown
 
             batch.Begin();
 
-            string fl;
+            string line;
 
             // The winner name "NONAME" shows the game-over title and no "wins!" line. The same
             // value lowers the level in rematchEntrySelected.
             if (winner == "NONAME")
             {
-                fl = Resources.GameOver;
+                line = Resources.GameOver;
             }
             else
             {
-                fl = winner;
+                line = winner;
             }
 
             // The text is measured at 1.3x because drawOutlineText draws at scale 1.3. Centring on
             // the unscaled width would shift the title off centre.
-            Vector2 size = Assets.font_Karate_36.MeasureString(fl) * 1.3f;
+            Vector2 size = Assets.font_Karate_36.MeasureString(line) * 1.3f;
             Vector2 position = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 40);
             position.X -= size.X / 2;
             position.Y += 30;
 
-            Tools.drawOutlineText(batch, fl, position, 3, 16, Color.Red, Color.Black, 1.3f);
+            Tools.drawOutlineText(batch, line, position, 3, 16, Color.Red, Color.Black, 1.3f);
 
             if (winner != "NONAME")
             {
-                fl = "wins!";
+                line = "wins!";
 
-                size = Assets.font_Karate_36.MeasureString(fl) * 1.3f;
+                size = Assets.font_Karate_36.MeasureString(line) * 1.3f;
                 // The second line starts one scaled line height below the first: Top + 30 +
                 // size.Y, then + 30, the same extra offset the title gets.
                 position = new Vector2(Sts.ScreenBoundsSafe.Center.X, Sts.ScreenBoundsSafe.Top + 30 + size.Y);
                 position.X -= size.X / 2;
                 position.Y += 30;
 
-                Tools.drawOutlineText(batch, fl, position, 3, 16, Color.Red, Color.Black, 1.3f);
+                Tools.drawOutlineText(batch, line, position, 3, 16, Color.Red, Color.Black, 1.3f);
             }
 
             batch.End();
