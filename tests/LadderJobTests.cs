@@ -10,7 +10,8 @@ using Xunit;
 namespace AvatarShowdown.Tests
 {
     /// <summary>
-    /// Jobs 4, 5 and 6: the single-player ladder played through Game1 as a player plays it.
+    /// The single-player ladder, with its trial limit and its ending, played through Game1 as a
+    /// player plays it.
     /// </summary>
     public class LadderJobTests
     {

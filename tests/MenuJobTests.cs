@@ -12,7 +12,7 @@ using Xunit;
 namespace AvatarShowdown.Tests
 {
     /// <summary>
-    /// Jobs 3 and 9 to 13: the title's idle video and the main menu's other entries, played
+    /// The title's idle video and the main menu's other entries, played
     /// through Game1 as a player plays them.
     /// </summary>
     public class MenuJobTests

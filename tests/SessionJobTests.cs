@@ -8,7 +8,7 @@ using Xunit;
 namespace AvatarShowdown.Tests
 {
     /// <summary>
-    /// Jobs 7 and 8 and the pause job: sessions, the lobby and pausing, played through Game1.
+    /// Local and Player Match sessions, the lobby and pausing, played through Game1.
     /// </summary>
     public class SessionJobTests
     {
